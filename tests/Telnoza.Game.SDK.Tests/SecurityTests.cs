@@ -35,7 +35,7 @@ namespace Telnoza.Game.SDK.Tests
         [Fact]
         public void EncryptHelperRoundTrips()
         {
-            foreach (string text in new[] { "some text", "héllo 世界 🎮", new string('x', 32) })
+            foreach (string text in new[] { "", "some text", "héllo 世界 🎮", new string('x', 32) })
                 Assert.Equal(text, EncryptHelper.Decrypt(EncryptHelper.Encrypt(text)));
             Assert.NotEqual(EncryptHelper.Encrypt("same"), EncryptHelper.Encrypt("same"));
         }

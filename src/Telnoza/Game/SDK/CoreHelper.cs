@@ -128,9 +128,9 @@ namespace Telnoza.Game.SDK
             // was already removed by the decryptor.
             int pandN = pddChar[pddChar.Length - 1];
             int enf = pddChar.Length - pandN;
-            // Returns null when the count is zero or covers the whole array, so text that was
-            // empty before encryption decodes to null here.
-            if (enf <= 0 || enf > pddChar.Length)
+            // Returns null when the count is larger than the array. A count that covers the whole
+            // array gives an empty array: the text was empty before encryption.
+            if (enf < 0 || enf > pddChar.Length)
             {
                 return null;
             }

@@ -118,7 +118,7 @@ namespace Telnoza.Game.SDK
             // came from Encrypt.
             int pandN = pddChar[pddChar.Length - 1];
             int enf = pddChar.Length - pandN;
-            if (enf <= 0 || enf > pddChar.Length)
+            if (enf < 0 || enf > pddChar.Length)
             {
                 return null;
             }
