@@ -43,7 +43,8 @@ namespace Telnoza.Game.SDK.Tests
         [Fact]
         public void CoreHelperRoundTripsUnderItsOwnKey()
         {
-            Assert.Equal("some text", CoreHelper.Decrypt(CoreHelper.Encrypt("some text")));
+            foreach (string text in new[] { "", "some text" })
+                Assert.Equal(text, CoreHelper.Decrypt(CoreHelper.Encrypt(text)));
 
             string cipher = EncryptHelper.Encrypt("some text");
             string back = null;
