@@ -13,6 +13,7 @@ namespace UnityEngine
     {
         OSXEditor,
         WindowsEditor,
+        LinuxEditor,
         IPhonePlayer,
         Android
     }

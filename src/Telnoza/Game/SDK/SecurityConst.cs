@@ -8,7 +8,7 @@ namespace Telnoza.Game.SDK
         /// <summary>
         /// These are evaluated once, when the class is first used.
         /// </summary>
-        public static bool Editor = Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor;
+        public static bool Editor = Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.LinuxEditor;
         public static bool Android = Application.platform == RuntimePlatform.Android;
         public static bool IOS = Application.platform == RuntimePlatform.IPhonePlayer;
     }
