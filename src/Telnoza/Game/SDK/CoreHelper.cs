@@ -44,8 +44,8 @@ namespace Telnoza.Game.SDK
             ICryptoTransform cryptoTransform = rm.CreateEncryptor(keyBytes, ivBytes);
             // Adds 1 to 32 extra characters before PKCS7 runs. Decrypt needs these to find the end
             // of the text.
-            byte[] plaintTextBytes = unicodeCoding(plainStr);//添加自动补全字符
-            byte[] bytes = cryptoTransform.TransformFinalBlock(plaintTextBytes, 0, plaintTextBytes.Length);
+            byte[] plainTextBytes = unicodeCoding(plainStr);//添加自动补全字符
+            byte[] bytes = cryptoTransform.TransformFinalBlock(plainTextBytes, 0, plainTextBytes.Length);
             byte[] temp = MergeArray(ivBytes, bytes);
             return Convert.ToBase64String(temp, 0, temp.Length);
         }
@@ -56,7 +56,7 @@ namespace Telnoza.Game.SDK
         }
         /// <summary>
         /// Decrypting with a fresh random IV garbles only the first plaintext block in CBC. That
-        /// block is the IV that Encrypt wrote, and spitArray drops it.
+        /// block is the IV that Encrypt wrote, and splitArray drops it.
         /// </summary>
         private static string Decrypt(String secretStr, String key)
         {
@@ -71,7 +71,7 @@ namespace Telnoza.Game.SDK
             // TransformFinalBlock throw CryptographicException.
             byte[] temp = Convert.FromBase64String(secretStr);
             byte[] bytes = cryptoTransform.TransformFinalBlock(temp, 0, temp.Length);
-            byte[] test = spitArray(ivBytes, bytes);
+            byte[] test = splitArray(ivBytes, bytes);
             // removeChar returns null for bad trailing padding, and Encoding.GetString throws on a
             // null array.
             string value = Encoding.UTF8.GetString(removeChar(test));
@@ -163,7 +163,7 @@ namespace Telnoza.Game.SDK
             return mergeBytes;
         }
 
-        private static byte[] spitArray(byte[] front, byte[] after)
+        private static byte[] splitArray(byte[] front, byte[] after)
         {
             // Throws if 'after' is shorter than 'front'. That happens when the ciphertext is a
             // single block.

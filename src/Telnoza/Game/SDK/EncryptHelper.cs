@@ -39,8 +39,8 @@ namespace Telnoza.Game.SDK
             ICryptoTransform cryptoTransform = rm.CreateEncryptor(keyBytes, ivBytes);
             // Appends 1 to 32 characters whose code equals their count, before PKCS7 padding is
             // applied.
-            byte[] plaintTextBytes = unicodeCoding(plainStr);//添加自动补全字符
-            byte[] bytes = cryptoTransform.TransformFinalBlock(plaintTextBytes, 0, plaintTextBytes.Length);
+            byte[] plainTextBytes = unicodeCoding(plainStr);//添加自动补全字符
+            byte[] bytes = cryptoTransform.TransformFinalBlock(plainTextBytes, 0, plainTextBytes.Length);
             byte[] temp = MergeArray(ivBytes, bytes);
             return Convert.ToBase64String(temp, 0, temp.Length);
         }
@@ -57,14 +57,14 @@ namespace Telnoza.Game.SDK
             rm.Mode = CipherMode.CBC;
             rm.Padding = PaddingMode.PKCS7;
             // Any IV works here. In CBC it affects only the first decrypted block, which holds the
-            // stored IV and is discarded by spitArray.
+            // stored IV and is discarded by splitArray.
             byte[] ivBytes = GetRandomString(16);
             ICryptoTransform cryptoTransform = rm.CreateDecryptor(keyBytes, ivBytes);
             byte[] temp = Convert.FromBase64String(secretStr);
             // Throws CryptographicException on a wrong key or bad padding.
             // Convert.FromBase64String above throws on non-Base64 text.
             byte[] bytes = cryptoTransform.TransformFinalBlock(temp, 0, temp.Length);
-            byte[] test = spitArray(ivBytes, bytes);
+            byte[] test = splitArray(ivBytes, bytes);
             // removeChar gives null on inconsistent padding, and GetString then throws
             // ArgumentNullException.
             string value = Encoding.UTF8.GetString(removeChar(test));
@@ -152,7 +152,7 @@ namespace Telnoza.Game.SDK
             return mergeBytes;
         }
 
-        private static byte[] spitArray(byte[] front, byte[] after)
+        private static byte[] splitArray(byte[] front, byte[] after)
         {
             // Strips the 16-byte IV block. Input shorter than that throws.
             byte[] mergeBytes = new byte[after.Length - front.Length];
