@@ -44,7 +44,7 @@ namespace Telnoza.Game.SDK
             ICryptoTransform cryptoTransform = rm.CreateEncryptor(keyBytes, ivBytes);
             // Adds 1 to 32 extra characters before PKCS7 runs. Decrypt needs these to find the end
             // of the text.
-            byte[] plainTextBytes = unicodeCoding(plainStr);//添加自动补全字符
+            byte[] plainTextBytes = addPadding(plainStr);//添加自动补全字符
             byte[] bytes = cryptoTransform.TransformFinalBlock(plainTextBytes, 0, plainTextBytes.Length);
             byte[] temp = MergeArray(ivBytes, bytes);
             return Convert.ToBase64String(temp, 0, temp.Length);
@@ -98,7 +98,7 @@ namespace Telnoza.Game.SDK
         /// giving 1 to 32. Example: 5 bytes gives 27 copies of char 27. A 32-byte input gets 32
         /// more.
         /// </summary>
-        private static byte[] unicodeCoding(string valueStr)
+        private static byte[] addPadding(string valueStr)
         {
             int count = 32;
             try
@@ -108,11 +108,11 @@ namespace Telnoza.Game.SDK
             catch (Exception) { }
             // Codes 1 to 32 are single UTF-8 bytes, so removeChar can read the count from the last
             // byte.
-            char range = (char)count;
+            char padChar = (char)count;
             StringBuilder insert = new StringBuilder(valueStr);
             for (int i = 0; i < count; i++)
             {
-                insert.Append(range);
+                insert.Append(padChar);
             }
 
             return Encoding.UTF8.GetBytes(insert.ToString());
@@ -124,19 +124,19 @@ namespace Telnoza.Game.SDK
             {
                 return null;
             }
-            // The last byte is the count appended by unicodeCoding, not a PKCS7 byte. Real PKCS7
+            // The last byte is the count appended by addPadding, not a PKCS7 byte. Real PKCS7
             // was already removed by the decryptor.
-            int pandN = pddChar[pddChar.Length - 1];
-            int enf = pddChar.Length - pandN;
+            int padCount = pddChar[pddChar.Length - 1];
+            int textLength = pddChar.Length - padCount;
             // Returns null when the count is larger than the array. A count that covers the whole
             // array gives an empty array: the text was empty before encryption.
-            if (enf < 0 || enf > pddChar.Length)
+            if (textLength < 0 || textLength > pddChar.Length)
             {
                 return null;
             }
-            byte[] tem = new byte[enf];
-            Array.Copy(pddChar, 0, tem, 0, enf);
-            return tem;
+            byte[] textBytes = new byte[textLength];
+            Array.Copy(pddChar, 0, textBytes, 0, textLength);
+            return textBytes;
         }
         private static byte[] GetRandomString(int length = 16)
         {

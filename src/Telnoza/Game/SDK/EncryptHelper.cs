@@ -39,7 +39,7 @@ namespace Telnoza.Game.SDK
             ICryptoTransform cryptoTransform = rm.CreateEncryptor(keyBytes, ivBytes);
             // Appends 1 to 32 characters whose code equals their count, before PKCS7 padding is
             // applied.
-            byte[] plainTextBytes = unicodeCoding(plainStr);//添加自动补全字符
+            byte[] plainTextBytes = addPadding(plainStr);//添加自动补全字符
             byte[] bytes = cryptoTransform.TransformFinalBlock(plainTextBytes, 0, plainTextBytes.Length);
             byte[] temp = MergeArray(ivBytes, bytes);
             return Convert.ToBase64String(temp, 0, temp.Length);
@@ -88,7 +88,7 @@ namespace Telnoza.Game.SDK
         /// <summary>
         /// Example: a 40-byte UTF-8 string gives 32 - 8 = 24 copies of char 24, making 64 bytes.
         /// </summary>
-        private static byte[] unicodeCoding(string valueStr)
+        private static byte[] addPadding(string valueStr)
         {
             int count = 32;
             try
@@ -98,11 +98,11 @@ namespace Telnoza.Game.SDK
                 count = 32 - Encoding.UTF8.GetBytes(valueStr).Length % 32;
             }
             catch (Exception) { }
-            char range = (char)count;
+            char padChar = (char)count;
             StringBuilder insert = new StringBuilder(valueStr);
             for (int i = 0; i < count; i++)
             {
-                insert.Append(range);
+                insert.Append(padChar);
             }
 
             return Encoding.UTF8.GetBytes(insert.ToString());
@@ -114,17 +114,17 @@ namespace Telnoza.Game.SDK
             {
                 return null;
             }
-            // Reads the count unicodeCoding appended. It is always between 1 and 32 when the data
+            // Reads the count addPadding appended. It is always between 1 and 32 when the data
             // came from Encrypt.
-            int pandN = pddChar[pddChar.Length - 1];
-            int enf = pddChar.Length - pandN;
-            if (enf < 0 || enf > pddChar.Length)
+            int padCount = pddChar[pddChar.Length - 1];
+            int textLength = pddChar.Length - padCount;
+            if (textLength < 0 || textLength > pddChar.Length)
             {
                 return null;
             }
-            byte[] tem = new byte[enf];
-            Array.Copy(pddChar, 0, tem, 0, enf);
-            return tem;
+            byte[] textBytes = new byte[textLength];
+            Array.Copy(pddChar, 0, textBytes, 0, textLength);
+            return textBytes;
         }
         private static byte[] GetRandomString(int length = 16)
         {
