@@ -71,12 +71,9 @@ namespace Telnoza.Game.SDK
             // TransformFinalBlock throw CryptographicException.
             byte[] temp = Convert.FromBase64String(secretStr);
             byte[] bytes = cryptoTransform.TransformFinalBlock(temp, 0, temp.Length);
-            byte[] test = splitArray(ivBytes, bytes);
             // removeChar returns null for bad trailing padding, and Encoding.GetString throws on a
             // null array.
-            string value = Encoding.UTF8.GetString(removeChar(test));
-
-            return value;
+            return Encoding.UTF8.GetString(removeChar(splitArray(ivBytes, bytes)));
         }
 
 

@@ -64,12 +64,9 @@ namespace Telnoza.Game.SDK
             // Throws CryptographicException on a wrong key or bad padding.
             // Convert.FromBase64String above throws on non-Base64 text.
             byte[] bytes = cryptoTransform.TransformFinalBlock(temp, 0, temp.Length);
-            byte[] test = splitArray(ivBytes, bytes);
             // removeChar gives null on inconsistent padding, and GetString then throws
             // ArgumentNullException.
-            string value = Encoding.UTF8.GetString(removeChar(test));
-
-            return value;
+            return Encoding.UTF8.GetString(removeChar(splitArray(ivBytes, bytes)));
         }
 
 
