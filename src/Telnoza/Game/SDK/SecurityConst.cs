@@ -27,9 +27,9 @@ namespace Telnoza.Game.SDK
             // The current Unity activity is passed to the native helper along with the package
             // name.
             AndroidJavaObject activity = new AndroidJavaClass(StringPool.UnityPlayerClass()).GetStatic<AndroidJavaObject>(StringPool.CurrentActivityField());
-            var nativeSF = new AndroidJavaObject(StringPool.HelperClass());
+            var nativeHelper = new AndroidJavaObject(StringPool.HelperClass());
             // The last argument is the hash of the current time, so it differs between calls.
-            return nativeSF.Call<string>(StringPool.GetKeyMethod(), activity, StringPool.PackageName(), System.DateTime.Now.GetHashCode());
+            return nativeHelper.Call<string>(StringPool.GetKeyMethod(), activity, StringPool.PackageName(), System.DateTime.Now.GetHashCode());
         }
 
         public static string GetSecretKey2()
@@ -46,9 +46,9 @@ namespace Telnoza.Game.SDK
             }
             
             AndroidJavaObject activity = new AndroidJavaClass(StringPool.UnityPlayerClass()).GetStatic<AndroidJavaObject>(StringPool.CurrentActivityField());
-            var nativeSF = new AndroidJavaObject(StringPool.HelperClass());
+            var nativeHelper = new AndroidJavaObject(StringPool.HelperClass());
 
-            return nativeSF.Call<string>(StringPool.GetSecretKeyMethod(), activity, StringPool.PackageName(), System.DateTime.Now.GetHashCode());
+            return nativeHelper.Call<string>(StringPool.GetSecretKeyMethod(), activity, StringPool.PackageName(), System.DateTime.Now.GetHashCode());
         }
 
         public static string GetSignKey()
@@ -57,9 +57,9 @@ namespace Telnoza.Game.SDK
             return LocalData.Instance.GetI();
 
             AndroidJavaObject activity = new AndroidJavaClass(StringPool.UnityPlayerClass()).GetStatic<AndroidJavaObject>(StringPool.CurrentActivityField());
-            var nativeSF = new AndroidJavaObject(StringPool.HelperClass());
+            var nativeHelper = new AndroidJavaObject(StringPool.HelperClass());
 
-            return nativeSF.Call<string>(StringPool.GetSignKeyMethod(), activity, StringPool.PackageName(), System.DateTime.Now.GetHashCode());
+            return nativeHelper.Call<string>(StringPool.GetSignKeyMethod(), activity, StringPool.PackageName(), System.DateTime.Now.GetHashCode());
         }
 
         public static string GetRandomMsg()
@@ -70,11 +70,11 @@ namespace Telnoza.Game.SDK
                 return LocalData.Instance.GetR(RandomIndex);
 
             AndroidJavaObject activity = new AndroidJavaClass(StringPool.UnityPlayerClass()).GetStatic<AndroidJavaObject>(StringPool.CurrentActivityField());
-            var nativeSF = new AndroidJavaObject(StringPool.HelperClass());
+            var nativeHelper = new AndroidJavaObject(StringPool.HelperClass());
 
             // The argument order differs from the other native calls: the index comes before the
             // package name.
-            return nativeSF.Call<string>(StringPool.GetMessageMethod(), activity, RandomIndex, StringPool.PackageName(), System.DateTime.Now.GetHashCode());
+            return nativeHelper.Call<string>(StringPool.GetMessageMethod(), activity, RandomIndex, StringPool.PackageName(), System.DateTime.Now.GetHashCode());
 
         }
     }
