@@ -164,9 +164,9 @@ namespace Telnoza.Game.SDK
         {
             // Throws if 'after' is shorter than 'front'. That happens when the ciphertext is a
             // single block.
-            byte[] mergeBytes = new byte[after.Length - front.Length];
-            Array.Copy(after, front.Length, mergeBytes, 0, after.Length - front.Length);
-            return mergeBytes;
+            byte[] rest = new byte[after.Length - front.Length];
+            Array.Copy(after, front.Length, rest, 0, after.Length - front.Length);
+            return rest;
         }
     }
 }

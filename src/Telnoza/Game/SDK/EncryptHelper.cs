@@ -152,9 +152,9 @@ namespace Telnoza.Game.SDK
         private static byte[] splitArray(byte[] front, byte[] after)
         {
             // Strips the 16-byte IV block. Input shorter than that throws.
-            byte[] mergeBytes = new byte[after.Length - front.Length];
-            Array.Copy(after, front.Length, mergeBytes, 0, after.Length - front.Length);
-            return mergeBytes;
+            byte[] rest = new byte[after.Length - front.Length];
+            Array.Copy(after, front.Length, rest, 0, after.Length - front.Length);
+            return rest;
         }
     }
 }
